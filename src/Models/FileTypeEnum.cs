@@ -1,0 +1,8 @@
+namespace GALREVAN.FileManagementService.Models
+{
+    public enum FileTypeEnum
+    {
+        Other,
+        Image
+    }
+}
