@@ -39,9 +39,9 @@ namespace tusdotnet.Stores
     {
         public string FilePath { get; set; }
 
-        public async Task<Stream> GetContentAsync(CancellationToken cancellationToken)
+        public Task<Stream> GetContentAsync(CancellationToken cancellationToken)
         {
-            return new MemoryStream(await File.ReadAllBytesAsync(FilePath, cancellationToken));
+            return Task.FromResult<Stream>(File.OpenRead(FilePath));
         }
 
         public async Task<Dictionary<string, Metadata>> GetMetadataAsync(CancellationToken cancellationToken)
